@@ -24,6 +24,11 @@ namespace RasVPNdemo
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			string destination = System.Configuration.ConfigurationManager.AppSettings["Destination"];
+			if (destination != null)
+			{
+				nuGenConnect1.Destination = destination;
+			}
 		}
 
 		/// <summary>
