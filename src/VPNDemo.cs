@@ -11,7 +11,7 @@ namespace RasVPNdemo
 		private System.Windows.Forms.Button _btConn;
 		private System.Windows.Forms.Label _lbl;
 		private Genetibase.Network.NuGenConnect nuGenConnect1;
-		private System.Windows.Forms.PropertyGrid pgrpropertyGrid1;
+		private System.Windows.Forms.PropertyGrid propertyGrid1;
 		private System.Windows.Forms.Button _btDisconn;
 		/// <summary>
 		/// Required designer variable.
@@ -58,7 +58,7 @@ namespace RasVPNdemo
 			this._btDisconn = new System.Windows.Forms.Button();
 			this._lbl = new System.Windows.Forms.Label();
 			this.nuGenConnect1 = new Genetibase.Network.NuGenConnect();
-			this.pgrpropertyGrid1 = new System.Windows.Forms.PropertyGrid();
+			this.propertyGrid1 = new System.Windows.Forms.PropertyGrid();
 			this.SuspendLayout();
 			// 
 			// _btConn
@@ -109,25 +109,25 @@ namespace RasVPNdemo
 			this.nuGenConnect1.Disconnected += new System.EventHandler(this.nuGenConnect1_Disconnected);
 			this.nuGenConnect1.Connected += new System.EventHandler(this.nuGenConnect1_Connected);
 			// 
-			// pgrpropertyGrid1
+			// propertyGrid1
 			// 
-			this.pgrpropertyGrid1.CommandsVisibleIfAvailable = true;
-			this.pgrpropertyGrid1.LargeButtons = false;
-			this.pgrpropertyGrid1.LineColor = System.Drawing.SystemColors.ScrollBar;
-			this.pgrpropertyGrid1.Location = new System.Drawing.Point(160, 184);
-			this.pgrpropertyGrid1.Name = "pgrpropertyGrid1";
-			this.pgrpropertyGrid1.SelectedObject = this.nuGenConnect1;
-			this.pgrpropertyGrid1.Size = new System.Drawing.Size(648, 432);
-			this.pgrpropertyGrid1.TabIndex = 4;
-			this.pgrpropertyGrid1.Text = "propertyGrid1";
-			this.pgrpropertyGrid1.ViewBackColor = System.Drawing.SystemColors.Window;
-			this.pgrpropertyGrid1.ViewForeColor = System.Drawing.SystemColors.WindowText;
+			this.propertyGrid1.CommandsVisibleIfAvailable = true;
+			this.propertyGrid1.LargeButtons = false;
+			this.propertyGrid1.LineColor = System.Drawing.SystemColors.ScrollBar;
+			this.propertyGrid1.Location = new System.Drawing.Point(160, 184);
+			this.propertyGrid1.Name = "propertyGrid1";
+			this.propertyGrid1.SelectedObject = this.nuGenConnect1;
+			this.propertyGrid1.Size = new System.Drawing.Size(648, 432);
+			this.propertyGrid1.TabIndex = 4;
+			this.propertyGrid1.Text = "propertyGrid1";
+			this.propertyGrid1.ViewBackColor = System.Drawing.SystemColors.Window;
+			this.propertyGrid1.ViewForeColor = System.Drawing.SystemColors.WindowText;
 			// 
 			// VPNDemo
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(822, 620);
-			this.Controls.Add(this.pgrpropertyGrid1);
+			this.Controls.Add(this.propertyGrid1);
 			this.Controls.Add(this._lbl);
 			this.Controls.Add(this._btDisconn);
 			this.Controls.Add(this._lb);

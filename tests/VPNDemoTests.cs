@@ -21,7 +21,7 @@ namespace RasVPNdemo.Tests
 		{
 			_server.Start();
 			_form.Show();
-			_connect = (NuGenConnect)((PropertyGrid)Find("pgrpropertyGrid1")).SelectedObject;
+			_connect = (NuGenConnect)((PropertyGrid)Find("propertyGrid1")).SelectedObject;
 			_connect.Destination = "127.0.0.1";
 			_connect.UserName = "tester";
 			_connect.Password = "secret";
